@@ -424,8 +424,8 @@ namespace NotesOnTop
             lstNotizen.Items.Clear();
 
             // Redraws are suppressed while the list is filled, and EndUpdate below must always
-            // follow. Only the text before the first "\n" is listed, e.g. "Buy milk\nand eggs"
-            // shows as "Buy milk".
+            // follow. Only the text before the first "\n" (or "\r\n", as the TextBox writes it) is
+            // listed, e.g. "Buy milk\r\nand eggs" shows as "Buy milk".
             lstNotizen.BeginUpdate();
             // Tabelle fuellen.
             for(int i=0;i<records.Length;i++) {
@@ -436,7 +436,7 @@ namespace NotesOnTop
                 // Wenn das eine Zeilenumbruch gefunden hat.
                 if(pos!=-1) {
                     // Zeile abkneifen.
-                    sArray[0]=sArray[0].Substring(0, pos);
+                    sArray[0]=sArray[0].Substring(0, pos).TrimEnd('\r');
                 }
                 // Neue Zeile fuer die Tabelle.
                 li=new ListViewItem(sArray);
