@@ -73,6 +73,7 @@ namespace NotesOnTop
                 // If the dialog result is OK, categories are refreshed
                 this.showCategories();
             }
+            f2.Dispose();
         }
 
         /// <summary>
@@ -96,6 +97,7 @@ namespace NotesOnTop
                     // Refresh cateories
                     this.showCategories();
                 }
+                f2.Dispose();
             }
         }
 

@@ -293,6 +293,7 @@ namespace NotesOnTop
                     // Die Tabelle mit den Notizen wird aktualisiert.
                     this.setRecords();
                 }
+                f.Dispose();
                 // Wird der Dialog nicht bestätigt, so wird nichts aktualisiert.
                 if(this.OnTop) {
                     NotesOnTop.Win32Popup.SetWindowPos((int)this.Handle, NotesOnTop.Win32Popup.HWND_TOPMOST, 0, 0, 0, 0,
@@ -338,6 +339,7 @@ namespace NotesOnTop
                 this.setCategories();
                 this.setRecords();
             }
+            f.Dispose();
 
             // Und alle sind zufrieden.
             if(this.OnTop) {
@@ -366,6 +368,7 @@ namespace NotesOnTop
                 this.setCategories();
                 this.setRecords();
             }
+            f.Dispose();
 
             // Und alle sind zufrieden.
             if(this.OnTop) {

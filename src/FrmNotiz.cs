@@ -181,6 +181,7 @@ namespace NotesOnTop
 					// Cmb mit Kategorien wird aktualisiert.
 					this.setCategories();
 				}
+				f.Dispose();
 				// Wird der Dialog nicht bestaetigt, so wird nichts aktualisiert.
 			}
 			else {

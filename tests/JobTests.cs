@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -18,6 +19,7 @@ public class JobTests : IDisposable
 {
     const string DataFile = "NotesOnTop.xml";
     static string failure;
+    static List<Form> answered = new List<Form>();
     FrmMain main;
 
     public JobTests()
@@ -27,13 +29,17 @@ public class JobTests : IDisposable
         Directory.SetCurrentDirectory(dir);
         File.Delete(DataFile);
         failure = null;
+        answered.Clear();
         main = Start();
     }
 
     public void Dispose()
     {
+        // ShowDialog only hides a dialog when it closes; the form that opened it must dispose it.
+        string[] kept = answered.Where(d => !d.IsDisposed).Select(d => d.GetType().Name).ToArray();
         foreach (Form f in Application.OpenForms.Cast<Form>().ToArray()) f.Close();
         Assert.Null(failure);
+        Assert.Empty(kept);
     }
 
     static FrmMain Start()
@@ -98,7 +104,7 @@ public class JobTests : IDisposable
 
     static void Answer<T>(Action<T> act) where T : Form
     {
-        Answer(f => f is T, f => act((T)f));
+        Answer(f => f is T, f => { answered.Add(f); act((T)f); });
     }
 
     // A message box is a form of the runtime's own, with buttons titled "Yes" and "No".
