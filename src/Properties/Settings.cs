@@ -5,8 +5,7 @@ namespace NotesOnTop.Properties {
 
         public static Settings Default {
             get {
-                Settings settings = defaultInstance;
-                return settings;
+                return defaultInstance;
             }
         }
     }
