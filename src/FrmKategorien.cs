@@ -30,7 +30,8 @@ namespace NotesOnTop
         /// <param name="sender">Event sender</param>
         /// <param name="e">Event args</param>
         private void FrmKategorien_Load(object sender, EventArgs e)
-        {            showCategories();
+        {
+            showCategories();
         }
 
         /// <summary>
